@@ -1,0 +1,84 @@
+namespace PhoenixForce.Source.Menus
+{
+    using Microsoft.Xna.Framework;
+    using Microsoft.Xna.Framework.Input;
+    using PhoenixForce.Source.Basics;
+    using PhoenixForce.Source.Basics.Sprites;
+    using System;
+    using System.Diagnostics;
+
+    public class StartScreen : Scene
+    {
+        private SpriteSuper background;
+        private Sprite title;
+        private Button play;
+        private LabelButton multiplayer;
+        private Button greenlight;
+
+        public override void Begin(SceneManager sceneManager)
+        {
+            int num = Auxiliar.nextLevel;
+            this.background = new SpriteSuper("StartScreen/startScreen", new Vector2(Auxiliar.SCREEN_WIDTH / 2f, Auxiliar.SCREEN_HEIGHT / 2f), 1f, 0f);
+            this.play = new Button("play", new Vector2(Auxiliar.SCREEN_WIDTH / 2f - 80f, (float)(Auxiliar.SCREEN_HEIGHT - 60)), new Action(this.PLAY), 1f);
+            this.play.SetScale(0.85f, 1f);
+            this.greenlight = new Button("greenlight", new Vector2(Auxiliar.SCREEN_WIDTH / 2f + 80f, (float)(Auxiliar.SCREEN_HEIGHT - 60)), new Action(this.GREENLIGHT), 1f);
+            this.greenlight.SetScale(0.6f, 1f);
+            this.background.SetScale((((float)Auxiliar.SCREEN_HEIGHT) * Auxiliar.scale) / ((float)this.background.texture.Height));
+            this.title = new Sprite("StartScreen/phoenixForceTitle", new Vector2(Auxiliar.SCREEN_WIDTH / 2f, (float)(Auxiliar.SCREEN_HEIGHT - 200)));
+            MenuMusicManager.GetInstance().Play();
+        }
+
+        private void GotoMultiplayer()
+        {
+        }
+
+        private void GREENLIGHT()
+        {
+            Process.Start("http://steamcommunity.com/sharedfiles/filedetails/?id=295261361");
+        }
+
+        private void PLAY()
+        {
+            SceneManager.GetInstance().LoadScene(new WorldMap());
+        }
+
+        public override void Update(float deltaSeconds)
+        {
+                MouseState state = Mouse.GetState();
+                this.play.Update(state);
+                if (this.multiplayer != null)
+                {
+                    this.multiplayer.Update(state);
+                }
+                if (this.greenlight != null)
+                {
+                    this.greenlight.Update(state);
+                }
+        }
+
+        public override void Draw(float deltaSeconds)
+        {
+            this.background.Draw();
+            this.title.Draw();
+            this.play.Draw(deltaSeconds);
+            if (this.multiplayer != null)
+            {
+                this.multiplayer.Draw(deltaSeconds);
+            }
+            if (this.greenlight != null)
+            {
+                this.greenlight.Draw(deltaSeconds);
+            }
+        }
+
+        public override void End()
+        {
+            this.title = this.title.Clear();
+            this.play = this.play.Clear();
+        }
+
+        public override void BackPressed()
+        {
+        }
+    }
+}
