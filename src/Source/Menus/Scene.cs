@@ -1,4 +1,4 @@
-using PhoenixForce.ResourceManager;
+using ResourceManager;
 using PhoenixForce.Source.Basics;
 
 namespace PhoenixForce.Source.Menus

@@ -1,7 +1,7 @@
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
-using PhoenixForce.ResourceManager;
+using ResourceManager;
 
 namespace PhoenixForce.Source.Basics
 {

@@ -2,7 +2,7 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using PhoenixForce.Source.Basics;
-using PhoenixForce.Source.ResourceManager;
+using ResourceManager;
 using PhoenixForce.Source.GameScene;
 
 

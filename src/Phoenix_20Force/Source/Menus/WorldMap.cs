@@ -7,7 +7,7 @@ using PhoenixForce.Source.GameScene;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using PhoenixForce.Source.ResourceManager;
+using ResourceManager;
 
 namespace PhoenixForce.Source.Menus
 {

@@ -3,7 +3,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using PhoenixForce.ResourceManager;
+using ResourceManager;
 using PhoenixForce.Source;
 using PhoenixForce.Source.Basics;
 

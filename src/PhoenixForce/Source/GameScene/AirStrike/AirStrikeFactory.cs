@@ -15,7 +15,7 @@ namespace PhoenixForce.Source.GameScene.AirStrike
             SoundManager.Load("Boss/2attackB");
         }
 
-        public static void Create(int bossIndex, Vector2 position, Vector2 target, int type, float delay)
+        public static void Create(int bossIndex, Vector2 position, Vector2 target, int type, float delay = 0)
         {
             list.Add(new AirStrike().Setup(bossIndex, position, target, type, delay));
         }

@@ -361,7 +361,7 @@ namespace PhoenixForce.Source.GameScene.BossClasses
             {
                 if (!burning)
                 {
-                    if(body.status == Body.Status.Normal)
+                    if(body.status == Body.Status.flying)
                     {
                         if (gunCoolDown > 0)
                         {
@@ -435,7 +435,7 @@ namespace PhoenixForce.Source.GameScene.BossClasses
 
         }
 
-        public Vector2 GetGunPosition(int index)
+        public Vector2 GetGunPosition(int index = 0)
         {
             return body.GetGunsPositions(index);
         }

@@ -7,7 +7,7 @@ namespace PhoenixForce.Source.Basics
     {
         private Vector2 pricePosition;
         private Text priceText;
-        public PurchaseButton(String label, String price, Vector2 position, Action action, string buttonName = "purchaseButton", float scale = 1) : base(label, position, action, buttonName, scale)
+        public PurchaseButton(String label, String price, Vector2 position, Action action = null, string buttonName = "purchaseButton", float scale = 1) : base(label, position, action, buttonName, scale)
         {
             textRelativePos = new Vector2(0, -20);
             pricePosition = new Vector2(0, 5);

@@ -1,4 +1,4 @@
-using PhoenixForce.ResourceManager;
+using ResourceManager;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

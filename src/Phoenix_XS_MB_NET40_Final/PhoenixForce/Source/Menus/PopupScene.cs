@@ -1,4 +1,4 @@
-using PhoenixForce.ResourceManager;
+using ResourceManager;
 using PhoenixForce.Source.Basics.Sprites;
 using PhoenixForce.Source.Basics;
 using Microsoft.Xna.Framework;

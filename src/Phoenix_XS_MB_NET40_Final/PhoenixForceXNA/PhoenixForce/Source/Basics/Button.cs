@@ -3,7 +3,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
 using PhoenixForce.Source.Basics.Sprites;
-using PhoenixForce.ResourceManager;
+using ResourceManager;
 using PhoenixForce.Source.Menus;
 
 namespace PhoenixForce.Source.Basics
@@ -21,7 +21,7 @@ namespace PhoenixForce.Source.Basics
 
         public SpriteSuper sprite { get; private set; }
 
-        public Button(string name, Vector2 position, Action action, float hitBoxScale = 1f)
+        public Button(string name, Vector2 position, Action action = null, float hitBoxScale = 1f)
         {
             sprite = new SpriteSuper("Buttons/" + name, position);
             callback = action;

@@ -1,4 +1,4 @@
-using PhoenixForce.ResourceManager;
+using ResourceManager;
 using Microsoft.Xna.Framework.Audio;
 using PhoenixForce.Source.Menus;
 using PhoenixForce.Source.GameScene;

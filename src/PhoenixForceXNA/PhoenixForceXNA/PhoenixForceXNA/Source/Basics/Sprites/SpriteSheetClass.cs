@@ -32,7 +32,11 @@ namespace PhoenixForce.Source.Basics.Sprites
             color = Color.White;
         }
 
-        private void ReadXML(String textureName, int originXScale, int originYScale)
+        protected SimpleSpriteSheet()
+        {
+        }
+
+        protected void ReadXML(String textureName, int originXScale, int originYScale)
         {
             if (framesDictionary.ContainsKey(textureName))
             {

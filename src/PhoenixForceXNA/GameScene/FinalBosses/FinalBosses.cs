@@ -1,0 +1,3 @@
+namespace PhoenixForce.Source.GameScene.FinalBosses
+{
+}
