@@ -34,11 +34,11 @@ namespace PhoenixForce.Source.Menus
         }
         private void Like()
         {
-            System.Diagnostics.Process.Start("https://facebook.com/ExampleStudio");
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://facebook.com/ExampleStudio") { UseShellExecute = true });
         }
         private void Follow()
         {
-            System.Diagnostics.Process.Start("https://twitter.com/examplestudio");
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://twitter.com/examplestudio") { UseShellExecute = true });
         }
         public override void Update(float deltaSeconds)
         {

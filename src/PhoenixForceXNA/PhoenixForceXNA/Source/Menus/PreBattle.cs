@@ -30,10 +30,10 @@ namespace PhoenixForce.Source.Menus
 
             phoenixes = new List<PhoenixButton>();
             for (int i = 1; i <= 3; i++)
-                phoenixes.Add(new PhoenixButton(i, center + new Vector2(130 * (i - 2), 150), SelectPhoenix));
+                phoenixes.Add(new PhoenixButton(i, center + new Vector2(130 * (i - 2), 150), SelectPhoenix, true));
 
             for (int i = 4; i <= 5; i++)
-                phoenixes.Add(new PhoenixButton(i, center + new Vector2(130 * (i - 5) + 65, 290), SelectPhoenix));
+                phoenixes.Add(new PhoenixButton(i, center + new Vector2(130 * (i - 5) + 65, 290), SelectPhoenix, true));
 
             toMoveFrame = Auxiliar.SCREEN_HEIGHT;
 

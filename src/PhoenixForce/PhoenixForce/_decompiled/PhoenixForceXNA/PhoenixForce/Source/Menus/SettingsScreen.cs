@@ -45,7 +45,7 @@ namespace PhoenixForce.Source.Menus
 
         private void CallSupport()
         {
-           Process.Start("mailto:?to=help@support.example");
+           Process.Start(new ProcessStartInfo("mailto:?to=help@support.example") { UseShellExecute = true });
         }
 
         // Adds an option row to the music / sfx settings menu
@@ -131,6 +131,7 @@ namespace PhoenixForce.Source.Menus
             {
                 button3.Update(this.mouseState);
             }
+            this.support.Update(this.mouseState);
         }
 
         public override void Draw(float deltaSeconds)
@@ -149,6 +150,7 @@ namespace PhoenixForce.Source.Menus
             {
                 button.Draw(deltaSeconds);
             }
+            this.support.Draw(deltaSeconds);
             this.versionMark.Draw();
             this.version.Draw();
         }

@@ -14,6 +14,7 @@ namespace PhoenixForce.Source.Menus
         private Button play;
         private LabelButton multiplayer;
         private Button greenlight;
+        private LabelButton language;
 
         public override void Begin(SceneManager sceneManager)
         {
@@ -23,6 +24,7 @@ namespace PhoenixForce.Source.Menus
             this.play.SetScale(0.85f, 1f);
             this.greenlight = new Button("greenlight", new Vector2(Auxiliar.SCREEN_WIDTH / 2f + 80f, (float)(Auxiliar.SCREEN_HEIGHT - 60)), new Action(this.GREENLIGHT), 1f);
             this.greenlight.SetScale(0.6f, 1f);
+            this.language = new LabelButton(Glossary.Get("language"), new Vector2(Auxiliar.SCREEN_WIDTH - 150f, 60f), new Action(Glossary.ManualSelectLanguage), "label", 1f);
             this.background.SetScale((((float)Auxiliar.SCREEN_HEIGHT) * Auxiliar.scale) / ((float)this.background.texture.Height));
             this.title = new Sprite("StartScreen/phoenixForceTitle", new Vector2(Auxiliar.SCREEN_WIDTH / 2f, (float)(Auxiliar.SCREEN_HEIGHT - 200)));
             MenuMusicManager.GetInstance().Play();
@@ -34,7 +36,7 @@ namespace PhoenixForce.Source.Menus
 
         private void GREENLIGHT()
         {
-            Process.Start("http://steamcommunity.com/sharedfiles/filedetails/?id=295261361");
+            Process.Start(new ProcessStartInfo("http://steamcommunity.com/sharedfiles/filedetails/?id=295261361") { UseShellExecute = true });
         }
 
         private void PLAY()
@@ -46,6 +48,7 @@ namespace PhoenixForce.Source.Menus
         {
                 MouseState state = Mouse.GetState();
                 this.play.Update(state);
+                this.language.Update(state);
                 if (this.multiplayer != null)
                 {
                     this.multiplayer.Update(state);
@@ -61,6 +64,7 @@ namespace PhoenixForce.Source.Menus
             this.background.Draw();
             this.title.Draw();
             this.play.Draw(deltaSeconds);
+            this.language.Draw(deltaSeconds);
             if (this.multiplayer != null)
             {
                 this.multiplayer.Draw(deltaSeconds);
@@ -75,6 +79,7 @@ namespace PhoenixForce.Source.Menus
         {
             this.title = this.title.Clear();
             this.play = this.play.Clear();
+            this.language = this.language.Clear();
         }
 
         public override void BackPressed()
