@@ -4,7 +4,10 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using PhoenixForce.Source;
 using PhoenixForce.Source.Basics;
+using PhoenixForce.Source.Basics.Sprites;
 using PhoenixForce.Source.Menus;
 using Xunit;
 
@@ -17,12 +20,18 @@ namespace PhoenixForce.Tests
     public static class GameHost
     {
         public static readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "phoenixforce-tests-" + Environment.ProcessId);
+        public static readonly string LinkRecord = Path.Combine(SaveFolder, "links.txt");
         static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
         static Game1 game;
 
         static GameHost()
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", SaveFolder);
+            Environment.SetEnvironmentVariable("XDG_OPEN_RECORD", LinkRecord);
+            string stubs = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(stubs, "stubs", "xdg-open")))
+                stubs = Path.GetDirectoryName(stubs.TrimEnd('/'));
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(stubs, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
             Environment.CurrentDirectory = AppContext.BaseDirectory;
             Thread thread = new Thread(() => { foreach (Action a in work.GetConsumingEnumerable()) a(); });
             thread.IsBackground = true;
@@ -34,7 +43,10 @@ namespace PhoenixForce.Tests
             get
             {
                 if (game == null)
+                {
                     Run(() => { game = new Game1(); game.RunOneFrame(); });
+                    StepUntil(() => Scenes.currentScene is StartScreen && Idle);
+                }
                 return game;
             }
         }
@@ -96,14 +108,41 @@ namespace PhoenixForce.Tests
         {
             Game.ToString();
             Run(() => Scenes.LoadScene(scene));
-            StepUntil(() => Scenes.currentScene == scene && Field<int>(Scenes, "transitionState") == 0);
+            StepUntil(() => Scenes.currentScene == scene && Idle);
             return scene;
         }
 
-        public static void Started()
+        // Presses and releases the mouse on a button, through the Update(MouseState) that its scene calls.
+        public static void Click(object button)
         {
-            Game.ToString();
-            StepUntil(() => Scenes.currentScene is StartScreen && Field<int>(Scenes, "transitionState") == 0);
+            Run(() =>
+            {
+                SpriteAbstract sprite = (SpriteAbstract)button.GetType().GetProperty("sprite").GetValue(button);
+                Vector2 at = sprite.position / Auxiliar.inverseScalePosition;
+                MethodInfo update = button.GetType().GetMethod("Update", new[] { typeof(MouseState) });
+                foreach (ButtonState state in new[] { ButtonState.Pressed, ButtonState.Released })
+                    update.Invoke(button, new object[] { new MouseState((int)Math.Round(at.X), (int)Math.Round(at.Y), 0, state, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released) });
+            });
+        }
+
+        // Waits for the link opener to record a link.
+        public static bool LinkRecorded(string link)
+        {
+            for (int i = 0; i < 100; i++, Thread.Sleep(50))
+                if (File.Exists(LinkRecord) && File.ReadAllText(LinkRecord).Contains(link))
+                    return true;
+            return false;
+        }
+
+        // No door transition in progress.
+        public static bool Idle
+        {
+            get { return Field<int>(Scenes, "transitionState") == 0; }
+        }
+
+        public static Scene Overlay
+        {
+            get { return Scenes.overlayScenes.Count > 0 ? Scenes.overlayScenes[Scenes.overlayScenes.Count - 1] : null; }
         }
 
         public static T Field<T>(object owner, string name)
@@ -114,12 +153,17 @@ namespace PhoenixForce.Tests
             return (T)type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static).GetValue(owner);
         }
 
-        public static void Call(object owner, string method, params object[] args)
+        public static void SetField(Type type, string name, object value)
+        {
+            type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static).SetValue(null, value);
+        }
+
+        public static object Call(object owner, string method, params object[] args)
         {
             Type type = owner.GetType();
             while (type.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) == null)
                 type = type.BaseType;
-            Run(() => type.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(owner, args));
+            return Run(() => type.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(owner, args));
         }
     }
 }
