@@ -87,8 +87,17 @@ namespace PhoenixForce.Tests
                 for (float t = 0; t < seconds; t += frame)
                 {
                     GameTime time = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(frame));
-                    update.Invoke(g, new object[] { time });
-                    draw.Invoke(g, new object[] { time });
+                    try
+                    {
+                        update.Invoke(g, new object[] { time });
+                        draw.Invoke(g, new object[] { time });
+                    }
+                    catch
+                    {
+                        // leave the sprite batch closed for the next test
+                        try { Field<Microsoft.Xna.Framework.Graphics.SpriteBatch>(g, "_spriteBatch").End(); } catch (InvalidOperationException) { }
+                        throw;
+                    }
                 }
             });
         }

@@ -1,0 +1,252 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using PhoenixForce.Source;
+using PhoenixForce.Source.Basics;
+using PhoenixForce.Source.GameScene;
+using PhoenixForce.Source.GameScene.BossClasses;
+using PhoenixForce.Source.GUI;
+using PhoenixForce.Source.Menus;
+using Xunit;
+
+namespace PhoenixForce.Tests
+{
+    public class BattleTests
+    {
+        static Battle Fight(int level, int phoenix = 1, int nextLevel = 100)
+        {
+            Auxiliar.nextLevel = nextLevel;
+            Auxiliar.selectedPhoenix = phoenix;
+            Auxiliar.phoenixUnlocked = new int[] { -1, 1, -1, -1, -1, -1, -1, -1, -1, -1, -1 };
+            Battle.LEVEL_GENERATOR = false;
+            Battle battle = GameHost.Open(new Battle(level));
+            GameHost.StepUntil(() => Battle.timerActive);
+            return battle;
+        }
+
+        // Steps with the phoenix shielded from hits.
+        static void StepSafely(Battle battle, float seconds)
+        {
+            for (float t = 0; t < seconds; t += 0.25f)
+            {
+                battle.player.ivulnerableTime = 10;
+                GameHost.Step(0.25f);
+            }
+        }
+
+        static void AimMouse(Vector2 at)
+        {
+            Auxiliar.controlScheme = Scheme.Mouse;
+            GameHost.Run(() => Mouse.SetPosition((int)(at.X / Auxiliar.inverseScalePosition), (int)(at.Y / Auxiliar.inverseScalePosition)));
+        }
+
+        [Fact]
+        public void TheLevelsBossesFireThePhoenixMovesAndShootsThemDownAndCatchesThePrizeToWin()
+        {
+            int gems = Auxiliar.gemsLevel[0];
+            Battle battle = Fight(1, 1, 1);
+            Boss boss = Assert.Single(BossMaker.bosses);
+            Assert.Equal(0, GameHost.Field<int>(boss, "ID"));
+            GameHost.StepUntil(() => EnemyBulletFactory.list.Count > 0, 5);
+
+            Vector2 start = battle.player.GetPosition();
+            AimMouse(start + new Vector2(-200, 0));
+            StepSafely(battle, 1);
+            Assert.True(battle.player.GetPosition().X < start.X - 100);
+            AimMouse(new Vector2(Auxiliar.SCREEN_WIDTH / 2f, Auxiliar.SCREEN_HEIGHT * 0.7f));
+
+            List<int> parts = new List<int>();
+            for (float t = 0; t < 120 && !boss.burning; t += 0.25f)
+            {
+                StepSafely(battle, 0.25f);
+                parts.Add(GameHost.Field<int>(boss, "part"));
+            }
+            Assert.Equal(new[] { 1, 2, 3 }, parts.Distinct());
+            Assert.True(boss.burning);
+            Assert.NotNull(GameHost.Field<Loot>(battle, "loot"));
+
+            AimMouse(new Vector2(Auxiliar.SCREEN_WIDTH / 2f, Auxiliar.SCREEN_HEIGHT / 2f));
+            GameHost.StepUntil(() => GameHost.Overlay is WinScreen, 15);
+            Assert.Equal(gems + 1, Auxiliar.gemsLevel[0]);
+        }
+
+        [Fact]
+        public void EachSpecialShotDoesItsWork()
+        {
+            // Fury's fire wave burns the bullets on its way
+            Battle battle = Fight(1, 1);
+            GameHost.StepUntil(() => EnemyBulletFactory.list.Count > 2, 5);
+            battle.player.ivulnerableTime = 10;
+            GameHost.Run(() => battle.PlayerCreateSpecialShot());
+            GameHost.StepUntil(() => EnemyBulletFactory.list.Any(b => b.burned), 2);
+
+            // Cryo's ice spikes freeze the bosses
+            battle = Fight(1, 2);
+            GameHost.Run(() => battle.PlayerCreateSpecialShot());
+            GameHost.StepUntil(() => battle.freezeBoss > 0, 5);
+
+            // Gast's shield burns what touches the phoenix
+            battle = Fight(1, 5);
+            GameHost.Run(() => battle.PlayerCreateSpecialShot());
+            GameHost.Run(() => EnemyBulletFactory.Create(0, battle.player.GetPosition(), Vector2.Zero));
+            EnemyBullet touching = EnemyBulletFactory.list.Last();
+            battle.player.ivulnerableTime = 10;
+            GameHost.StepUntil(() => touching.burned, 1);
+
+            // Tupã slows the game down while the phoenix focuses
+            battle = Fight(1, 3);
+            GameHost.Run(() =>
+            {
+                Game1.instance.currentKeyboardState = new KeyboardState(Keys.Space);
+                battle.Update(0.1f);
+                float before = Battle.timeLast;
+                battle.Update(0.1f);
+                Assert.Equal(0.03f, Battle.timeLast - before, 3);
+            });
+        }
+
+        [Fact]
+        public void EscapeAndLosingFocusPauseTheBattleWhichResumesAfterThreeOrGoesToTheMap()
+        {
+            Battle battle = Fight(1);
+            GameHost.Run(() => GameHost.Scenes.Deactivated());
+            GameHost.Step(0.1f);
+            PauseScreen pause = Assert.IsType<PauseScreen>(GameHost.Overlay);
+            float time = Battle.timeLast;
+            GameHost.Step(1);
+            Assert.Equal(time, Battle.timeLast);
+
+            GameHost.Click(GameHost.Field<List<Button>>(pause, "buttons")[0]);
+            GameHost.Step(2.5f);
+            Assert.Same(pause, GameHost.Overlay);
+            GameHost.Step(1);
+            Assert.Null(GameHost.Overlay);
+            GameHost.Step(0.5f);
+            Assert.True(Battle.timeLast > time);
+
+            GameHost.Run(() => GameHost.Scenes.BackPressed());
+            pause = Assert.IsType<PauseScreen>(GameHost.Overlay);
+            GameHost.Click(GameHost.Field<List<Button>>(pause, "buttons")[1]);
+            GameHost.StepUntil(() => GameHost.Scenes.currentScene is WorldMap && GameHost.Idle);
+        }
+
+        [Fact]
+        public void AHitKillsThePhoenixPickingOneResetsTheLevelAndMenuGoesToTheMap()
+        {
+            Battle battle = Fight(1);
+            Boss boss = BossMaker.bosses[0];
+            GameHost.Run(() => boss.Hit(500));
+            GameHost.Run(() => battle.player.Hit());
+            GameHost.StepUntil(() => GameHost.Overlay is LoseScreen, 5);
+            LoseScreen lose = (LoseScreen)GameHost.Overlay;
+            GameHost.Step(1);
+
+            GameHost.Click(GameHost.Field<List<PhoenixButton>>(lose, "phoenixes")[0]);
+            GameHost.StepUntil(() => GameHost.Overlay == null && GameHost.Idle, 5);
+            Assert.Same(battle, GameHost.Scenes.currentScene);
+            Assert.Equal(1f, boss.PercentHPLeft());
+            Assert.False(battle.player.dead);
+
+            GameHost.StepUntil(() => Battle.timerActive);
+            GameHost.Run(() => battle.player.Hit());
+            GameHost.StepUntil(() => GameHost.Overlay is LoseScreen, 5);
+            GameHost.Click(GameHost.Field<Button>(GameHost.Overlay, "exitButton"));
+            GameHost.StepUntil(() => GameHost.Scenes.currentScene is WorldMap && GameHost.Idle);
+        }
+
+        [Fact]
+        public void AWinGivesThePrizeKeepsTheBestTimeSavesAndUnlocksTheNextLevelOnTheMap()
+        {
+            Battle battle = Fight(5, 1, 5);
+            int souls = Auxiliar.souls;
+            Auxiliar.bestTimes[4] = 0;
+            Battle.timeLast = 42;
+            GameHost.Run(() => battle.Win());
+            WinScreen win = Assert.IsType<WinScreen>(GameHost.Overlay);
+            Assert.Equal(1, Auxiliar.phoenixUnlocked[2]);
+            Assert.Equal(souls + 5 * BossMaker.bosses.Count, Auxiliar.souls);
+            Assert.Equal(42f, Auxiliar.bestTimes[4]);
+            Assert.True(WorldMap.unlockNextLevelFlag);
+
+            GameHost.SetField(typeof(WorldMap), "selectedWorld", -1);
+            GameHost.Step(1);
+            GameHost.Click(GameHost.Field<Button>(win, "continueButton"));
+            GameHost.StepUntil(() => GameHost.Overlay is PreBattle, 15);
+            Assert.Equal(6, Auxiliar.nextLevel);
+            Assert.Equal(6, Battle.thisLevel);
+            Assert.False(WorldMap.unlockNextLevelFlag);
+            GameHost.Run(() => SaveLoadManager.Load());
+            Assert.Equal(6, Auxiliar.nextLevel);
+        }
+
+        [Fact]
+        public void WinningTheLastLevelOpensTheClosingPopupWithItsLinks()
+        {
+            Battle battle = Fight(100, 1, 100);
+            GameHost.Run(() => battle.Win());
+            GameHost.SetField(typeof(WorldMap), "selectedWorld", -1);
+            GameHost.Step(1);
+            GameHost.Click(GameHost.Field<Button>(GameHost.Overlay, "continueButton"));
+            GameHost.StepUntil(() => GameHost.Overlay is LastLevel && GameHost.Idle, 15);
+
+            LastLevel last = (LastLevel)GameHost.Overlay;
+            GameHost.Click(GameHost.Field<Button>(last, "facebook"));
+            GameHost.Click(GameHost.Field<Button>(last, "twitter"));
+            Assert.True(GameHost.LinkRecorded("https://facebook.com/ExampleStudio"));
+            Assert.True(GameHost.LinkRecorded("https://twitter.com/examplestudio"));
+            GameHost.Click(GameHost.Field<Button>(last, "close"));
+            Assert.Null(GameHost.Overlay);
+        }
+
+        [Fact]
+        public void EveryLevelsBossesAreBuiltFromLevelsAndBossSettings()
+        {
+            List<XElement> levels = XElement.Load("Content/Levels.xml").Elements().ToList();
+            Assert.Equal(100, levels.Count);
+            Battle battle = Fight(1);
+            BossMaker own = BossMaker.instance;
+            List<Boss> ownBosses = BossMaker.bosses;
+            for (int level = 1; level <= 100; level++)
+            {
+                int lv = level;
+                GameHost.Run(() => new BossMaker(battle, lv));
+                Assert.Equal(levels[level - 1].Elements().Select(b => (int)b.Attribute("id")), BossMaker.bosses.Select(b => GameHost.Field<int>(b, "ID")));
+                Assert.InRange(BossMaker.bosses.Count, 1, 4);
+            }
+            BossMaker.instance = own;
+            BossMaker.bosses = ownBosses;
+        }
+
+        [Fact]
+        public void EveryBossInBothVariationsFightsThroughItsPhasesAndPowerShot()
+        {
+            List<XElement> levels = XElement.Load("Content/Levels.xml").Elements().ToList();
+            for (int id = 0; id < 14; id++)
+                for (int variation = 0; variation < 2; variation++)
+                {
+                    Func<XElement, bool> isIt = b => (int)b.Attribute("id") == id && (int)b.Attribute("variation") == variation;
+                    int level = 1 + levels.FindIndex(l => l.Elements().Any(isIt));
+                    Battle battle = Fight(level);
+                    battle.player.DeactivateGuns();
+                    Boss boss = BossMaker.bosses[levels[level - 1].Elements().ToList().FindIndex(b => isIt(b))];
+
+                    GameHost.Run(() => { while (boss.PercentHPLeft() > 0.7f) boss.Hit(10); });
+                    StepSafely(battle, 1.5f);
+                    GameHost.Run(() => { while (boss.PercentHPLeft() > 0.3f) boss.Hit(10); });
+                    bool poweredUp = false;
+                    for (float t = 0; t < 20 && !(poweredUp && boss.body.status == Body.Status.flying); t += 0.25f)
+                    {
+                        StepSafely(battle, 0.25f);
+                        poweredUp |= boss.body.status == Body.Status.powerUp;
+                    }
+                    Assert.True(poweredUp && boss.body.status == Body.Status.flying, "boss " + id + " variation " + variation + " used no power shot");
+                    // the last hit lands within a frame, as a bullet's does
+                    GameHost.Run(() => { while (!boss.burning) boss.Hit(10); battle.Update(0); });
+                    GameHost.StepUntil(() => !boss.alive, 5);
+                }
+        }
+    }
+}
