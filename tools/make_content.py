@@ -55,11 +55,14 @@ def write(path, data):
         f.write(data)
 
 
-def texture(name, w, h, rgb, frames=0):
-    head = struct.pack("<iIIII", 0, w, h, 1, w * h * 4)
-    write("Content/1.0/%s.xnb" % name, xnb(TEXTURE_READER, head, bytes(rgb) + b"\xff", w * h))
+def texture(name, w, h, rgb, frames=0, region=lambda frame: 0):
+    """One plain colour, or side by side a region of each colour in a list; frame i shows region(i)."""
+    colours = rgb if isinstance(rgb, list) else [rgb]
+    row = b"".join((bytes(c) + b"\xff") * w for c in colours)
+    head = struct.pack("<iIIII", 0, w * len(colours), h, 1, len(row) * h)
+    write("Content/1.0/%s.xnb" % name, xnb(TEXTURE_READER, head, row, h))
     if frames:
-        rows = "".join('<f x="0" y="0" width="%d" height="%d"/>\n' % (w, h) for _ in range(frames))
+        rows = "".join('<f x="%d" y="0" width="%d" height="%d"/>\n' % (w * region(i), w, h) for i in range(frames))
         with open("Content/1.0/%sxml.xml" % name, "w") as f:
             f.write("<frames>\n%s</frames>\n" % rows)
 
@@ -80,7 +83,7 @@ BOSS, BULLET, PLAYER = (190, 50, 50), (250, 170, 30), (70, 120, 230)
 texture("Splash/norsatecGames", 1366, 768, (20, 20, 30))
 texture("Splash/loadingBar", 600, 16, (230, 200, 60))
 texture("StartScreen/startScreen", 1366, 768, MENU)
-texture("StartScreen/phoenixForceTitle", 640, 160, (220, 90, 30))
+texture("StartScreen/phoenixForceTitle", 560, 120, (220, 90, 30))
 texture("Transition/leftGate", 683, 768, (90, 70, 50))
 texture("Fade/black", 40, 40, BLACK)
 for b, w, h in [("play", 120, 120), ("greenlight", 150, 120), ("menu", 120, 120), ("settings", 110, 110),
@@ -89,7 +92,7 @@ for b, w, h in [("play", 120, 120), ("greenlight", 150, 120), ("menu", 120, 120)
                 ("challengeLocked", 140, 90), ("fbLike", 140, 70), ("twitterLike", 140, 70), ("label", 240, 64),
                 ("facebook", 260, 64), ("purchaseButton", 180, 90)]:
     texture("Buttons/" + b, w, h, BUTTON)
-texture("Buttons/phoenixButtons", 110, 110, (200, 120, 60), 18)
+texture("Buttons/phoenixButtons", 110, 110, [(90, 90, 90), (200, 120, 60)], 18, lambda frame: 0 if frame % 3 == 0 else 1)
 texture("Buttons/switchButton", 100, 56, BUTTON, 4)
 for world, (w, h) in enumerate([(1400, 1700), (1400, 1700), (1400, 1400), (1800, 1500)]):
     texture("WorldMap/map%d" % world, w, h, [(40, 90, 40), (120, 100, 60), (60, 100, 130), (90, 60, 90)][world])
