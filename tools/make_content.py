@@ -89,11 +89,11 @@ texture("Fade/black", 40, 40, BLACK)
 for b, w, h in [("play", 120, 120), ("greenlight", 150, 120), ("menu", 120, 120), ("settings", 110, 110),
                 ("replay", 120, 120), ("levelButton", 70, 70), ("upArrow", 100, 100), ("downArrow", 100, 100),
                 ("leftArrow", 100, 100), ("rightArrow", 100, 100), ("challenge", 140, 90),
-                ("challengeLocked", 140, 90), ("fbLike", 140, 70), ("twitterLike", 140, 70), ("label", 240, 64),
+                ("challengeLocked", 140, 90), ("fbLike", 140, 70), ("twitterLike", 140, 70), ("label", 190, 60),
                 ("facebook", 260, 64), ("purchaseButton", 180, 90)]:
     texture("Buttons/" + b, w, h, BUTTON)
 texture("Buttons/phoenixButtons", 110, 110, [(90, 90, 90), (200, 120, 60)], 18, lambda frame: 0 if frame % 3 == 0 else 1)
-texture("Buttons/switchButton", 100, 56, BUTTON, 4)
+texture("Buttons/switchButton", 100, 56, [(90, 90, 90), (40, 100, 50), (50, 130, 65), BUTTON], 4, lambda frame: frame)
 for world, (w, h) in enumerate([(1400, 1700), (1400, 1700), (1400, 1400), (1800, 1500)]):
     texture("WorldMap/map%d" % world, w, h, [(40, 90, 40), (120, 100, 60), (60, 100, 130), (90, 60, 90)][world])
 texture("WorldMap/levelButtonLock", 70, 70, (90, 90, 90))

@@ -153,6 +153,7 @@ namespace PhoenixForce.Tests
             GameHost.StepUntil(() => Battle.timerActive);
             GameHost.Run(() => battle.player.Hit());
             GameHost.StepUntil(() => GameHost.Overlay is LoseScreen, 5);
+            GameHost.Step(1);
             GameHost.Click(GameHost.Field<Button>(GameHost.Overlay, "exitButton"));
             GameHost.StepUntil(() => GameHost.Scenes.currentScene is WorldMap && GameHost.Idle);
         }

@@ -121,17 +121,21 @@ namespace PhoenixForce.Tests
             return scene;
         }
 
-        // Presses and releases the mouse on a button, through the Update(MouseState) that its scene calls.
+        // Clicks a button as a player does: the pointer rests on it, pressed there before (the button's own "over"),
+        // and the next frame's scene Update reads the release from the mouse and hands it to the button.
         public static void Click(object button)
         {
             Run(() =>
             {
                 SpriteAbstract sprite = (SpriteAbstract)button.GetType().GetProperty("sprite").GetValue(button);
                 Vector2 at = sprite.position / Auxiliar.inverseScalePosition;
-                MethodInfo update = button.GetType().GetMethod("Update", new[] { typeof(MouseState) });
-                foreach (ButtonState state in new[] { ButtonState.Pressed, ButtonState.Released })
-                    update.Invoke(button, new object[] { new MouseState((int)Math.Round(at.X), (int)Math.Round(at.Y), 0, state, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released) });
+                Mouse.SetPosition((int)Math.Round(at.X), (int)Math.Round(at.Y));
+                Type type = button.GetType();
+                while (type.GetField("over", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) == null)
+                    type = type.BaseType;
+                type.GetField("over", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(button, true);
             });
+            Step(1 / 30f);
         }
 
         // Waits for the link opener to record a link.
