@@ -203,22 +203,17 @@ namespace PhoenixForce.Tests
         }
 
         [Fact]
-        public void EveryLevelsBossesAreBuiltFromLevelsAndBossSettings()
+        public void EveryLevelOpensWithItsBossesFromLevelsAndBossSettingsAndFights()
         {
             List<XElement> levels = XElement.Load("Content/Levels.xml").Elements().ToList();
             Assert.Equal(100, levels.Count);
-            Battle battle = Fight(1);
-            BossMaker own = BossMaker.instance;
-            List<Boss> ownBosses = BossMaker.bosses;
             for (int level = 1; level <= 100; level++)
             {
-                int lv = level;
-                GameHost.Run(() => new BossMaker(battle, lv));
+                Battle battle = Fight(level);
                 Assert.Equal(levels[level - 1].Elements().Select(b => (int)b.Attribute("id")), BossMaker.bosses.Select(b => GameHost.Field<int>(b, "ID")));
                 Assert.InRange(BossMaker.bosses.Count, 1, 4);
+                StepSafely(battle, 1);
             }
-            BossMaker.instance = own;
-            BossMaker.bosses = ownBosses;
         }
 
         [Fact]
