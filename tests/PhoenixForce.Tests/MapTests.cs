@@ -66,14 +66,17 @@ namespace PhoenixForce.Tests
             GameHost.Step(1);
             List<SwitchButton> switches = GameHost.Field<List<SwitchButton>>(settings, "options");
 
-            SettingsScreen.settings[0] = 3;
-            List<int> seen = new List<int>();
-            for (int i = 0; i < 4; i++)
+            for (int index = 0; index < 2; index++)
             {
-                GameHost.Click(switches[0]);
-                seen.Add(SettingsScreen.settings[0]);
+                SettingsScreen.settings[index] = 3;
+                List<int> seen = new List<int>();
+                for (int i = 0; i < 4; i++)
+                {
+                    GameHost.Click(switches[index]);
+                    seen.Add(SettingsScreen.settings[index]);
+                }
+                Assert.Equal(new[] { 0, 1, 2, 3 }, seen);
             }
-            Assert.Equal(new[] { 0, 1, 2, 3 }, seen);
             GameHost.Click(switches[1]);
             Assert.Equal(0, SettingsScreen.settings[1]);
 
