@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Threading;
+using Microsoft.Xna.Framework.Audio;
 using PhoenixForce.Source;
 using PhoenixForce.Source.Basics;
 using PhoenixForce.Source.Menus;
@@ -20,6 +21,7 @@ namespace PhoenixForce.Tests
                 GameHost.Open(new SplashScene());
                 GameHost.StepUntil(() => GameHost.Scenes.currentScene is StartScreen && GameHost.Idle);
                 Assert.Equal(culture == "fr-FR" ? "Niveau" : "Level", Glossary.Get("level"));
+                Assert.Equal(SoundState.Playing, GameHost.Field<SoundEffectInstance>(MenuMusicManager.GetInstance(), "music").State);
             }
             Assert.Equal(13, Auxiliar.prizesList[30]);
             Assert.Equal(1280, Auxiliar.SCREEN_WIDTH);
