@@ -55,10 +55,11 @@ def write(path, data):
         f.write(data)
 
 
-def texture(name, w, h, rgb, frames=0, region=lambda frame: 0):
-    """One plain colour, or side by side a region of each colour in a list; frame i shows region(i)."""
+def texture(name, w, h, rgb, frames=0, region=lambda frame: 0, alpha=255):
+    """One plain colour, or side by side a region of each colour in a list; frame i shows region(i).
+    A translucent texture's colours are premultiplied by its alpha, as SpriteBatch's AlphaBlend expects."""
     colours = rgb if isinstance(rgb, list) else [rgb]
-    row = b"".join((bytes(c) + b"\xff") * w for c in colours)
+    row = b"".join((bytes(v * alpha // 255 for v in c) + bytes([alpha])) * w for c in colours)
     head = struct.pack("<iIIII", 0, w * len(colours), h, 1, len(row) * h)
     write("Content/1.0/%s.xnb" % name, xnb(TEXTURE_READER, head, row, h))
     if frames:
@@ -108,7 +109,7 @@ for phoenix in range(1, 6):
     texture("PreLevel/phoenix%d" % phoenix, 110, 110, (230, 100, 40), 14)
     texture("Player/phoenix%d" % phoenix, 80, 80, PLAYER, 45)
     texture("Player/bullets%d" % phoenix, 10, 24, (140, 220, 255), 2)
-texture("PreLevel/lightEffect", 360, 360, (90, 80, 50))
+texture("PreLevel/lightEffect", 360, 360, (90, 80, 50), alpha=85)
 texture("PreLevel/levelCircle", 36, 36, MARK)
 texture("BuyCoins/walletMark", 200, 48, MARK)
 texture("LoseScreen/lifeIcon", 100, 90, (200, 40, 60))
