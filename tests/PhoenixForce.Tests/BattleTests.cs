@@ -8,6 +8,7 @@ using PhoenixForce.Source;
 using PhoenixForce.Source.Basics;
 using PhoenixForce.Source.GameScene;
 using PhoenixForce.Source.GameScene.BossClasses;
+using PhoenixForce.Source.GameScene.GunFireMod;
 using PhoenixForce.Source.GUI;
 using PhoenixForce.Source.Menus;
 using Xunit;
@@ -200,6 +201,29 @@ namespace PhoenixForce.Tests
             Assert.True(GameHost.LinkRecorded("https://twitter.com/examplestudio"));
             GameHost.Click(GameHost.Field<Button>(last, "close"));
             Assert.Null(GameHost.Overlay);
+        }
+
+        [Fact]
+        public void AimedQuickShotsKeepAimingShieldsAndHomingShotsSkipBurningBosses()
+        {
+            Battle battle = Fight(78);
+            GameHost.Run(() =>
+            {
+                // a gun whose bullet aims at the phoenix aims every quick shot
+                Gun gun = new SideShot().Setup(0, 1, 1, BossMaker.bosses[0], 0, QuickEnemyBulletMachine.GetGraphicID(7, 0, 1));
+                gun.Fire(Vector2.Zero);
+                gun.Fire(Vector2.Zero);
+                Assert.Equal(1, GameHost.Field<int>(gun, "bulletID"));
+
+                // the cactus shields a living boss, not the burning one with the least life
+                while (!BossMaker.bosses[0].burning) BossMaker.bosses[0].Hit(10);
+                BossMaker.instance.CastShieldOnSomebody();
+                Assert.Equal(1, GameHost.Field<int>(BossShieldFactory.list.Last(), "bossIndex"));
+
+                // the phoenix's homing shots, fired in the frame the last boss burns
+                while (!BossMaker.bosses[1].burning) BossMaker.bosses[1].Hit(10);
+                battle.player.UpdateGun(1);
+            });
         }
 
         [Fact]

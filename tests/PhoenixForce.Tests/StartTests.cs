@@ -23,6 +23,15 @@ namespace PhoenixForce.Tests
                 Assert.Equal(culture == "fr-FR" ? "Niveau" : "Level", Glossary.Get("level"));
                 Assert.Equal(SoundState.Playing, GameHost.Field<SoundEffectInstance>(MenuMusicManager.GetInstance(), "music").State);
             }
+            // the menu music fades out over long frames and stops
+            GameHost.Run(() =>
+            {
+                MenuMusicManager music = MenuMusicManager.GetInstance();
+                music.FadeOut();
+                for (int i = 0; i < 3; i++)
+                    music.Update(0.3f);
+                Assert.Null(GameHost.Field<SoundEffectInstance>(music, "music"));
+            });
             Assert.Equal(13, Auxiliar.prizesList[30]);
             Assert.Equal(1280, Auxiliar.SCREEN_WIDTH);
         }

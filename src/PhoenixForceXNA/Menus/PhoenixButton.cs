@@ -61,7 +61,7 @@ namespace PhoenixForce.Source.Menus
             pressed = false;
             //if the phoenix is available highlight the sprite
             //else greyscale it
-            if (Auxiliar.phoenixUnlocked[ID] >= 0)
+            if (Auxiliar.phoenixUnlocked[ID] > 0)
             {
                 sprite.GotoAndStop(ID * 3 + 1);
                 available = true;

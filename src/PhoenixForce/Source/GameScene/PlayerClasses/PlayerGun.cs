@@ -100,7 +100,7 @@ namespace PhoenixForce.Source.GameScene.PlayerClasses
         void FireHoaming(Vector2 position, Vector2 speed)
         {
            int p = 0;
-           for(; p < BossMaker.bosses.Count; p++)
+           for(; p < BossMaker.bosses.Count - 1; p++)
            {
                if (BossMaker.bosses[p].alive && !BossMaker.bosses[p].burning)
                    break;

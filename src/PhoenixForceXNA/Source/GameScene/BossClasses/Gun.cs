@@ -132,9 +132,10 @@ namespace PhoenixForce.Source.GameScene.BossClasses
         public void QuickFire2(Vector2 position, Vector2 direction)
         {
             Vector2 bulletVelocity;
-            if (bulletID % 2 == 1)
+            int ppBulletID = bulletID;
+            if (ppBulletID % 2 == 1)
             {
-                bulletID--;
+                ppBulletID--;
                 Vector2 angle = (EnemyBulletFactory.playerRef.sprite.position - position);
                 angle.Normalize();
                 bulletVelocity = angle*bulletSpeed;
@@ -143,7 +144,7 @@ namespace PhoenixForce.Source.GameScene.BossClasses
             {
                 bulletVelocity = direction * bulletSpeed;
             }
-            QuickEnemyBulletMachine.CreateQuickBullet(position, bulletVelocity, 0, bulletID, quickGraphicID);
+            QuickEnemyBulletMachine.CreateQuickBullet(position, bulletVelocity, 0, ppBulletID, quickGraphicID);
         }
         public void Fire2(Vector2 position, Vector2 direction)
         {

@@ -60,7 +60,7 @@ namespace PhoenixForce.Source.Basics
                    
                 if (fading)
                 {
-                    if (volume > deltaSeconds)
+                    if (volume > deltaSeconds * 2f)
                     {
                         volume -= deltaSeconds * 2f;
                     }

@@ -232,7 +232,7 @@ namespace PhoenixForce.Source.GameScene.BossClasses
             {
                 for (int i = 1; i < bosses.Count; i++)
                 {
-                    if (bosses[lowestHP].PercentHPLeft() > bosses[i].PercentHPLeft() && bosses[i].alive && !bosses[i].burning)
+                    if ((!bosses[lowestHP].alive || bosses[lowestHP].burning || bosses[lowestHP].PercentHPLeft() > bosses[i].PercentHPLeft()) && bosses[i].alive && !bosses[i].burning)
                         lowestHP = i;
                 }
             }
