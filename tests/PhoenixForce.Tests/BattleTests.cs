@@ -215,6 +215,13 @@ namespace PhoenixForce.Tests
                 gun.Fire(Vector2.Zero);
                 Assert.Equal(1, GameHost.Field<int>(gun, "bulletID"));
 
+                // the needle gun, tried and reset at the boss's start, fires its first needle at once
+                Gun needles = GameHost.Field<List<Gun>>(BossMaker.bosses[1], "guns")[0];
+                BossMaker.bosses[1].PreJit();
+                int bullets = EnemyBulletFactory.list.Count;
+                needles.Fire(Vector2.Zero);
+                Assert.Equal(bullets + 1, EnemyBulletFactory.list.Count);
+
                 // the cactus shields a living boss, not the burning one with the least life
                 while (!BossMaker.bosses[0].burning) BossMaker.bosses[0].Hit(10);
                 BossMaker.instance.CastShieldOnSomebody();

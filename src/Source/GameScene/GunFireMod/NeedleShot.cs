@@ -82,5 +82,6 @@ class NeedleShot : Gun
 		leftSide = false;
 		shouldFire=false;
 		step = 0;
+		delay = 0f;
 	}
 }}
