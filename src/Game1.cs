@@ -63,8 +63,8 @@ namespace PhoenixForce
             Auxiliar.inverseScaleGraphic = 1f;
             Auxiliar.inverseScalePosition = 1f / scale;
 
-            int ttWidth = (int)Math.Round((double)(width / (height / targetH)));
-            int ttHeight = (int)Math.Round((double)(height / (height / targetH)));
+            int ttWidth = (int)Math.Round(width / (height / targetH));
+            int ttHeight = (int)Math.Round(height / (height / targetH));
 
             scaleMatrix = Matrix.CreateScale(scale, scale, 1f);
 

@@ -35,9 +35,9 @@ namespace PhoenixForce.Source.Menus
             this.toMoveFrame = Auxiliar.SCREEN_HEIGHT;
             this.buildingStep = -1;
             SoundManager.Load("Buttons/whoosh");
-            this.support = new LabelButton(Glossary.Get("support"), position + new Vector2(0f, 270f), new Action(this.CallSupport), "label", 1f);
+            this.support = new LabelButton(Glossary.Get("support"), position + new Vector2(0f, 270f), this.CallSupport, "label", 1f);
             this.versionMark = new SpriteSuper("WinScreen/levelMark", position + new Vector2(0f, 340f), 0.7f, 0f);
-            this.version = new Text("Phoenix Force " + Auxiliar.versionName.ToString(), this.versionMark.position, "Fonts/font24", Text.RightYellow, TextOrientation.center, (float)((this.versionMark.halfWidth * 2) - 30));
+            this.version = new Text("Phoenix Force " + Auxiliar.versionName, this.versionMark.position, "Fonts/font24", Text.RightYellow, TextOrientation.center, (this.versionMark.halfWidth * 2) - 30);
             SoundManager.Load("Buttons/whoosh");
             SoundManager.Play("Buttons/whoosh", 1f, 0f);
             
@@ -53,14 +53,14 @@ namespace PhoenixForce.Source.Menus
         {
             Vector2 position = new Vector2(Auxiliar.SCREEN_WIDTH / 2f, -Auxiliar.SCREEN_HEIGHT / 2f);
             this.marks.Add(new SpriteSuper("WinScreen/levelMark", position + new Vector2(-25f, height), 0.9f, 0f));
-            this.options.Add(new SwitchButton(position + new Vector2(140f, height), settingsIndex, new Func<int, int>(this.ChangeSetting)));
+            this.options.Add(new SwitchButton(position + new Vector2(140f, height), settingsIndex, this.ChangeSetting));
             if (settingsIndex == 3)
             {
-                this.texts.Add(new Text(Glossary.Get(key), position + new Vector2(-145f, height), Text.Fonts.font24, Text.RightYellow, TextOrientation.left, (float)((this.marks[0].halfWidth * 2) - 50)));
+                this.texts.Add(new Text(Glossary.Get(key), position + new Vector2(-145f, height), Text.Fonts.font24, Text.RightYellow, TextOrientation.left, (this.marks[0].halfWidth * 2) - 50));
             }
             else
             {
-                this.texts.Add(new Text(Glossary.Get(key), position + new Vector2(-145f, height), Text.Fonts.font32, Text.RightYellow, TextOrientation.left, (float)((this.marks[0].halfWidth * 2) - 50)));
+                this.texts.Add(new Text(Glossary.Get(key), position + new Vector2(-145f, height), Text.Fonts.font32, Text.RightYellow, TextOrientation.left, (this.marks[0].halfWidth * 2) - 50));
             }
         }
 
@@ -71,65 +71,65 @@ namespace PhoenixForce.Source.Menus
             {
                 case -1:
                     {
-                        float num = (((float)Auxiliar.SCREEN_HEIGHT) / 2f - this.frame.position.Y) * deltaSeconds * 15f;
-                        if (num >= this.toMoveFrame)
+                        float delta = (Auxiliar.SCREEN_HEIGHT / 2f - this.frame.position.Y) * deltaSeconds * 15f;
+                        if (delta >= this.toMoveFrame)
                         {
-                            num = this.toMoveFrame;
+                            delta = this.toMoveFrame;
                             this.buildingStep = 0;
                         }
-                        this.toMoveFrame -= num;
-                        this.frame.position.Y += num;
+                        this.toMoveFrame -= delta;
+                        this.frame.position.Y += delta;
                         foreach (SpriteSuper sprite in this.marks)
                         {
-                            sprite.position.Y += num;
+                            sprite.position.Y += delta;
                         }
                         foreach (Text text in this.texts)
                         {
-                            text.position.Y += num;
+                            text.position.Y += delta;
                         }
                         foreach (SwitchButton button in this.options)
                         {
-                            button.MoveY(num);
+                            button.MoveY(delta);
                         }
-                        this.support.MoveY(num);
-                        this.version.position.Y += num;
-                        this.versionMark.position.Y += num;
+                        this.support.MoveY(delta);
+                        this.version.position.Y += delta;
+                        this.versionMark.position.Y += delta;
                         break;
                     }
 
                 case 1:
                     {
-                        float num2 = ((float)Auxiliar.SCREEN_HEIGHT) * deltaSeconds * 7f;
-                        if (num2 >= this.toMoveFrame)
+                        float delta = Auxiliar.SCREEN_HEIGHT * deltaSeconds * 7f;
+                        if (delta >= this.toMoveFrame)
                         {
-                            num2 = this.toMoveFrame;
+                            delta = this.toMoveFrame;
                             this.buildingStep = -1;
                             SaveLoadManager.Save();
                             this.sceneManager.HideOverlayScene();
                         }
-                        this.toMoveFrame -= num2;
-                        this.frame.position.Y -= num2;
-                        foreach (SpriteSuper sprite2 in this.marks)
+                        this.toMoveFrame -= delta;
+                        this.frame.position.Y -= delta;
+                        foreach (SpriteSuper sprite in this.marks)
                         {
-                            sprite2.position.Y -= num2;
+                            sprite.position.Y -= delta;
                         }
-                        foreach (Text text2 in this.texts)
+                        foreach (Text text in this.texts)
                         {
-                            text2.position.Y -= num2;
+                            text.position.Y -= delta;
                         }
-                        foreach (SwitchButton button2 in this.options)
+                        foreach (SwitchButton button in this.options)
                         {
-                            button2.MoveY(-num2);
+                            button.MoveY(-delta);
                         }
-                        this.version.position.Y -= num2;
-                        this.versionMark.position.Y -= num2;
-                        this.support.MoveY(-num2);
+                        this.version.position.Y -= delta;
+                        this.versionMark.position.Y -= delta;
+                        this.support.MoveY(-delta);
                         break;
                     }
             }
-            foreach (SwitchButton button3 in this.options)
+            foreach (SwitchButton button in this.options)
             {
-                button3.Update(this.mouseState);
+                button.Update(this.mouseState);
             }
             this.support.Update(this.mouseState);
         }

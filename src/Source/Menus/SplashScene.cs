@@ -19,26 +19,26 @@ namespace PhoenixForce.Source.Menus
 
         public override void Begin(SceneManager sceneManager)
         {
-            this.timer = 2.5f;
+            this.timer = TIMER;
             this.sceneManager = sceneManager;
             this.norsatecGames = new SpriteSuper("Splash/norsatecGames", new Vector2(Auxiliar.SCREEN_WIDTH / 2f, Auxiliar.SCREEN_HEIGHT / 2f), 1f, 0f);
-            this.loadingBar = new SpriteSuper("Splash/loadingBar", new Vector2(Auxiliar.SCREEN_WIDTH / 2f, (float)(Auxiliar.SCREEN_HEIGHT - 40)), 1f, 0f);
+            this.loadingBar = new SpriteSuper("Splash/loadingBar", new Vector2(Auxiliar.SCREEN_WIDTH / 2f, Auxiliar.SCREEN_HEIGHT - 40), 1f, 0f);
         }
 
         public override void Update(float deltaSeconds)
         {
             this.norsatecGames.position = new Vector2(Auxiliar.SCREEN_WIDTH / 2f, Auxiliar.SCREEN_HEIGHT / 2f);
-            this.loadingBar.position = new Vector2(Auxiliar.SCREEN_WIDTH / 2f, (float)(Auxiliar.SCREEN_HEIGHT - 40));
-            if ((((float)Auxiliar.SCREEN_WIDTH) / ((float)this.norsatecGames.texture.Width)) > (((float)Auxiliar.SCREEN_HEIGHT) / ((float)this.norsatecGames.texture.Height)))
+            this.loadingBar.position = new Vector2(Auxiliar.SCREEN_WIDTH / 2f, Auxiliar.SCREEN_HEIGHT - 40);
+            if (((float)Auxiliar.SCREEN_WIDTH / this.norsatecGames.texture.Width) > ((float)Auxiliar.SCREEN_HEIGHT / this.norsatecGames.texture.Height))
             {
-                this.norsatecGames.SetScale((((float)Auxiliar.SCREEN_WIDTH) / ((float)this.norsatecGames.texture.Width)) * Auxiliar.scale);
+                this.norsatecGames.SetScale(((float)Auxiliar.SCREEN_WIDTH / this.norsatecGames.texture.Width) * Auxiliar.scale);
             }
             else
             {
-                this.norsatecGames.SetScale((((float)Auxiliar.SCREEN_HEIGHT) / ((float)this.norsatecGames.texture.Height)) * Auxiliar.scale);
+                this.norsatecGames.SetScale(((float)Auxiliar.SCREEN_HEIGHT / this.norsatecGames.texture.Height) * Auxiliar.scale);
             }
             this.timer -= deltaSeconds;
-            this.loadingBar.SetScale(this.timer / 2.5f, 1f);
+            this.loadingBar.SetScale(this.timer / TIMER, 1f);
             if ((this.timer < 2.375f) && !this.fatSetupCalled)
             {
                 this.fatSetupCalled = true;

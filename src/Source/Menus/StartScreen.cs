@@ -18,15 +18,14 @@ namespace PhoenixForce.Source.Menus
 
         public override void Begin(SceneManager sceneManager)
         {
-            int num = Auxiliar.nextLevel;
             this.background = new SpriteSuper("StartScreen/startScreen", new Vector2(Auxiliar.SCREEN_WIDTH / 2f, Auxiliar.SCREEN_HEIGHT / 2f), 1f, 0f);
-            this.play = new Button("play", new Vector2(Auxiliar.SCREEN_WIDTH / 2f - 80f, (float)(Auxiliar.SCREEN_HEIGHT - 60)), new Action(this.PLAY), 1f);
+            this.play = new Button("play", new Vector2(Auxiliar.SCREEN_WIDTH / 2f - 80f, Auxiliar.SCREEN_HEIGHT - 60), this.PLAY, 1f);
             this.play.SetScale(0.85f, 1f);
-            this.greenlight = new Button("greenlight", new Vector2(Auxiliar.SCREEN_WIDTH / 2f + 80f, (float)(Auxiliar.SCREEN_HEIGHT - 60)), new Action(this.GREENLIGHT), 1f);
+            this.greenlight = new Button("greenlight", new Vector2(Auxiliar.SCREEN_WIDTH / 2f + 80f, Auxiliar.SCREEN_HEIGHT - 60), this.GREENLIGHT, 1f);
             this.greenlight.SetScale(0.6f, 1f);
-            this.language = new LabelButton(Glossary.Get("language"), new Vector2(Auxiliar.SCREEN_WIDTH - 150f, 60f), new Action(Glossary.ManualSelectLanguage), "label", 1f);
-            this.background.SetScale((((float)Auxiliar.SCREEN_HEIGHT) * Auxiliar.scale) / ((float)this.background.texture.Height));
-            this.title = new Sprite("StartScreen/phoenixForceTitle", new Vector2(Auxiliar.SCREEN_WIDTH / 2f, (float)(Auxiliar.SCREEN_HEIGHT - 200)));
+            this.language = new LabelButton(Glossary.Get("language"), new Vector2(Auxiliar.SCREEN_WIDTH - 150f, 60f), Glossary.ManualSelectLanguage, "label", 1f);
+            this.background.SetScale(Auxiliar.SCREEN_HEIGHT * Auxiliar.scale / this.background.texture.Height);
+            this.title = new Sprite("StartScreen/phoenixForceTitle", new Vector2(Auxiliar.SCREEN_WIDTH / 2f, Auxiliar.SCREEN_HEIGHT - 200));
             MenuMusicManager.GetInstance().Play();
         }
 

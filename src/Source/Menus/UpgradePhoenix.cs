@@ -45,22 +45,22 @@ namespace PhoenixForce.Source.Menus
 
             this.marks.Add(new SpriteSuper("WinScreen/levelMark", position + new Vector2(0f, 20f), 0.9f, 0f));
             this.labels.Add(new Text(Glossary.Get("damage"), position + new Vector2(-120f, 20f), Text.Fonts.font32, Text.RightYellow, TextOrientation.left, 150f));
-            int num = (int)Math.Round((double)(PhoenixLevelManager.GetDamage(Auxiliar.selectedPhoenix, false) * 200f));
-            int num2 = (int)Math.Round((double)(PhoenixLevelManager.GetDamage(Auxiliar.selectedPhoenix, true) * 200f));
-            this.currentState.Add(new Text(num.ToString(), position + new Vector2(80f, 20f), Text.Fonts.smallNumbers32, Color.White, TextOrientation.right, 480f));
-            this.upgradeDelta.Add(new Text("+" + (num2 - num).ToString(), position + new Vector2(90f, 20f), Text.Fonts.smallNumbers32, Text.RightYellow, TextOrientation.left, 480f));
+            int damage = (int)Math.Round(PhoenixLevelManager.GetDamage(Auxiliar.selectedPhoenix, false) * 200f);
+            int upgradedDamage = (int)Math.Round(PhoenixLevelManager.GetDamage(Auxiliar.selectedPhoenix, true) * 200f);
+            this.currentState.Add(new Text(damage.ToString(), position + new Vector2(80f, 20f), Text.Fonts.smallNumbers32, Color.White, TextOrientation.right, 480f));
+            this.upgradeDelta.Add(new Text("+" + (upgradedDamage - damage).ToString(), position + new Vector2(90f, 20f), Text.Fonts.smallNumbers32, Text.RightYellow, TextOrientation.left, 480f));
             this.marks.Add(new SpriteSuper("WinScreen/levelMark", position + new Vector2(0f, 90f), 0.9f, 0f));
             this.labels.Add(new Text(Glossary.Get("cooldown"), position + new Vector2(-120f, 90f), Text.Fonts.font32, Text.RightYellow, TextOrientation.left, 150f));
-            float num3 = (int)Math.Round((double)(PhoenixLevelManager.GetCooldown(Auxiliar.selectedPhoenix, false) * 10f));
-            float num4 = (int)Math.Round((double)(PhoenixLevelManager.GetCooldown(Auxiliar.selectedPhoenix, true) * 10f));
-            this.currentState.Add(new Text(num3.ToString(), position + new Vector2(80f, 90f), Text.Fonts.smallNumbers32, Color.White, TextOrientation.right, 480f));
-            this.upgradeDelta.Add(new Text((num4 - num3).ToString() ?? "", position + new Vector2(90f, 90f), Text.Fonts.smallNumbers32, Text.RightYellow, TextOrientation.left, 480f));
+            float cooldown = (int)Math.Round(PhoenixLevelManager.GetCooldown(Auxiliar.selectedPhoenix, false) * 10f);
+            float upgradedCooldown = (int)Math.Round(PhoenixLevelManager.GetCooldown(Auxiliar.selectedPhoenix, true) * 10f);
+            this.currentState.Add(new Text(cooldown.ToString(), position + new Vector2(80f, 90f), Text.Fonts.smallNumbers32, Color.White, TextOrientation.right, 480f));
+            this.upgradeDelta.Add(new Text((upgradedCooldown - cooldown).ToString(), position + new Vector2(90f, 90f), Text.Fonts.smallNumbers32, Text.RightYellow, TextOrientation.left, 480f));
             
 
             this.levelUp = new PurchaseButton(
                 Glossary.Get("level") + " " + (PhoenixLevelManager.phoenixLevel[Auxiliar.selectedPhoenix - 1] + 1), 
-                this.GetPrice().ToString(), position + new Vector2(-50f, 220f), new Action(this.DoLevelUp), "purchaseButton", 1f);
-            this.play = new Button("play", position + new Vector2(106, 220f), new Action(this.Continue), 1f);
+                this.GetPrice().ToString(), position + new Vector2(-50f, 220f), this.DoLevelUp, "purchaseButton", 1f);
+            this.play = new Button("play", position + new Vector2(106, 220f), this.Continue, 1f);
 
             this.marks.Add(new SpriteSuper("BuyCoins/walletMark", position + new Vector2(0f, 330f), 1f, 0f));
             this.labels.Add(new Text(Auxiliar.souls.ToString(), this.marks[this.marks.Count - 1].position + new Vector2(0f, -3f), Text.Fonts.font24, Color.White, TextOrientation.left, 480f));
@@ -71,8 +71,7 @@ namespace PhoenixForce.Source.Menus
 
         private int GetPrice()
         {
-            int[] value = PhoenixLevelManager.phoenixLevel;
-            return (pricePerLevel * (1 + (int)(value[Auxiliar.selectedPhoenix - 1] - 1)) - 1);
+            return (pricePerLevel * (1 + (PhoenixLevelManager.phoenixLevel[Auxiliar.selectedPhoenix - 1] - 1)) - 1);
         }
 
         private void DoLevelUp()
@@ -83,22 +82,20 @@ namespace PhoenixForce.Source.Menus
                 PhoenixLevelManager.LevelUpPhoenix(Auxiliar.selectedPhoenix);
                 SoundManager.Play("WinScreen/win", 1.0f, 0.0f);
 
-                int[] value = PhoenixLevelManager.phoenixLevel;
-
-                labels[0].SetText(Glossary.Get("level") + " " + value[Auxiliar.selectedPhoenix - 1]);
+                labels[0].SetText(Glossary.Get("level") + " " + PhoenixLevelManager.phoenixLevel[Auxiliar.selectedPhoenix - 1]);
                 labels[labels.Count - 1].SetText(Auxiliar.souls.ToString());
 
-                int num0 = (int)Math.Round((double)(PhoenixLevelManager.GetDamage(Auxiliar.selectedPhoenix, false) * 200f));
-                int num1 = (int)Math.Round((double)(PhoenixLevelManager.GetDamage(Auxiliar.selectedPhoenix, true) * 200f));
-                currentState[0].SetText(num0.ToString());
-                upgradeDelta[0].SetText("+" + (num1 - num0).ToString());
+                int current = (int)Math.Round(PhoenixLevelManager.GetDamage(Auxiliar.selectedPhoenix, false) * 200f);
+                int upgraded = (int)Math.Round(PhoenixLevelManager.GetDamage(Auxiliar.selectedPhoenix, true) * 200f);
+                currentState[0].SetText(current.ToString());
+                upgradeDelta[0].SetText("+" + (upgraded - current).ToString());
 
-                num0 = (int)Math.Round((double)(PhoenixLevelManager.GetCooldown(Auxiliar.selectedPhoenix, false) * 10f));
-                num1 = (int)Math.Round((double)(PhoenixLevelManager.GetCooldown(Auxiliar.selectedPhoenix, true) * 10f));
-                currentState[1].SetText(num0.ToString());
-                upgradeDelta[1].SetText((num1 - num0).ToString() ?? "");
+                current = (int)Math.Round(PhoenixLevelManager.GetCooldown(Auxiliar.selectedPhoenix, false) * 10f);
+                upgraded = (int)Math.Round(PhoenixLevelManager.GetCooldown(Auxiliar.selectedPhoenix, true) * 10f);
+                currentState[1].SetText(current.ToString());
+                upgradeDelta[1].SetText((upgraded - current).ToString());
 
-                levelUp.UpdateText(Glossary.Get("level") + " " + (value[Auxiliar.selectedPhoenix - 1] + 1).ToString(), GetPrice().ToString());
+                levelUp.UpdateText(Glossary.Get("level") + " " + (PhoenixLevelManager.phoenixLevel[Auxiliar.selectedPhoenix - 1] + 1).ToString(), GetPrice().ToString());
 
                 submitChanges = true;
             }
@@ -114,7 +111,7 @@ namespace PhoenixForce.Source.Menus
             {
                 case -1:
                     {
-                        float delta = (((float)Auxiliar.SCREEN_HEIGHT) / 2f - this.frame.position.Y) * deltaSeconds * 20f;
+                        float delta = (Auxiliar.SCREEN_HEIGHT / 2f - this.frame.position.Y) * deltaSeconds * 20f;
                         if (delta >= this.toMoveFrame)
                         {
                             delta = this.toMoveFrame;
@@ -131,13 +128,13 @@ namespace PhoenixForce.Source.Menus
                         {
                             text.position.Y += delta;
                         }
-                        foreach (Text text2 in this.currentState)
+                        foreach (Text text in this.currentState)
                         {
-                            text2.position.Y += delta;
+                            text.position.Y += delta;
                         }
-                        foreach (Text text3 in this.upgradeDelta)
+                        foreach (Text text in this.upgradeDelta)
                         {
-                            text3.position.Y += delta;
+                            text.position.Y += delta;
                         }
                         this.levelUp.MoveY(delta);
                         play.MoveY(delta);
@@ -145,34 +142,34 @@ namespace PhoenixForce.Source.Menus
                     }
                 case 1:
                     {
-                        float num2 = ((float)Auxiliar.SCREEN_HEIGHT) * deltaSeconds * 7f;
-                        if (num2 >= this.toMoveFrame)
+                        float delta = Auxiliar.SCREEN_HEIGHT * deltaSeconds * 7f;
+                        if (delta >= this.toMoveFrame)
                         {
-                            num2 = this.toMoveFrame;
+                            delta = this.toMoveFrame;
                             this.buildingStep = -1;
                             this.sceneManager.HideOverlayScene();
                         }
-                        this.toMoveFrame -= num2;
-                        this.frame.position.Y -= num2;
-                        this.phoenixPortrait.position.Y -= num2;
-                        foreach (SpriteSuper sprite2 in this.marks)
+                        this.toMoveFrame -= delta;
+                        this.frame.position.Y -= delta;
+                        this.phoenixPortrait.position.Y -= delta;
+                        foreach (SpriteSuper sprite in this.marks)
                         {
-                            sprite2.position.Y -= num2;
+                            sprite.position.Y -= delta;
                         }
-                        foreach (Text text4 in this.labels)
+                        foreach (Text text in this.labels)
                         {
-                            text4.position.Y -= num2;
+                            text.position.Y -= delta;
                         }
-                        foreach (Text text5 in this.currentState)
+                        foreach (Text text in this.currentState)
                         {
-                            text5.position.Y -= num2;
+                            text.position.Y -= delta;
                         }
-                        foreach (Text text6 in this.upgradeDelta)
+                        foreach (Text text in this.upgradeDelta)
                         {
-                            text6.position.Y -= num2;
+                            text.position.Y -= delta;
                         }
-                        this.levelUp.MoveY(-num2);
-                        this.play.MoveY(-num2);
+                        this.levelUp.MoveY(-delta);
+                        this.play.MoveY(-delta);
                         break;
                     }
                 default:
@@ -194,13 +191,13 @@ namespace PhoenixForce.Source.Menus
             {
                 text.Draw();
             }
-            foreach (Text text2 in this.currentState)
+            foreach (Text text in this.currentState)
             {
-                text2.Draw();
+                text.Draw();
             }
-            foreach (Text text3 in this.upgradeDelta)
+            foreach (Text text in this.upgradeDelta)
             {
-                text3.Draw();
+                text.Draw();
             }
             this.levelUp.Draw(deltaSeconds);
             play.Draw(deltaSeconds);

@@ -61,7 +61,7 @@ namespace PhoenixForce.Source.GameScene.BossClasses
             jitting = true;
             lifeBar = new SpriteSuper("Boss/lifeBar", Vector2.Zero, 1, 0);
 
-            screenDifficultyFactor = MathHelper.Clamp((float)(Auxiliar.SCREEN_WIDTH / 480f), 1f, 2f);
+            screenDifficultyFactor = MathHelper.Clamp(Auxiliar.SCREEN_WIDTH / 480f, 1f, 2f);
 
             bosses = new List<Boss>();
 
