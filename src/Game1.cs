@@ -20,7 +20,7 @@ namespace PhoenixForce
         private float scale;
         public static Game1 instance;
         public KeyboardState oldKeyboardState, currentKeyboardState;
-        private ContentManager ContentB { get; set; }
+        private ContentManager ContentEternal { get; set; }
         Matrix scaleMatrix;
 
         public Game1()
@@ -32,8 +32,8 @@ namespace PhoenixForce
             IsMouseVisible = false;
             IsMouseVisible = true;
             Content.RootDirectory = "Content";
-            ContentB = new ContentManager(Content.ServiceProvider);
-            ContentB.RootDirectory = "Content";
+            ContentEternal = new ContentManager(Content.ServiceProvider);
+            ContentEternal.RootDirectory = "Content";
             
             scaleMatrix = Matrix.CreateScale(1f);
             scale = 1f;
@@ -87,7 +87,7 @@ namespace PhoenixForce
         {
             _spriteBatch = new SpriteBatch(GraphicsDevice);
             
-            ResourceManager.ResourceManager.Instance.Register(_spriteBatch, Content, ContentB, GraphicsDevice);
+            ResourceManager.ResourceManager.Instance.Register(_spriteBatch, Content, ContentEternal, GraphicsDevice);
             sceneManager = new SceneManager();
         }
 
