@@ -86,7 +86,7 @@ namespace PhoenixForce.Source.Menus{
                     prizeRelativePos = new Vector2(0,70);
                 break;
             }
-            if(Auxiliar.nextLevel>level || Auxiliar.nextLevel==100){
+            if(Auxiliar.nextLevel>level || Auxiliar.nextLevel==Auxiliar.LAST_LEVEL){
                 prize.Play(0,true,null);
             }else{
                 prize.GotoAndStop(0);

@@ -252,7 +252,7 @@ namespace PhoenixForce.Source.Menus
             int number;
             if (unlockNextLevelFlag && Auxiliar.nextLevel >= firstLevel)
             {
-                if (Auxiliar.nextLevel < 100)
+                if (Auxiliar.nextLevel < Auxiliar.LAST_LEVEL)
                 {
                     screenLocked = true;
                     animationInProgress = -2;
@@ -688,7 +688,7 @@ namespace PhoenixForce.Source.Menus
             preBattle.Setup(level);
             sceneManager.LoadOverlayScene(preBattle);
 
-            if (level < 100)
+            if (level < Auxiliar.LAST_LEVEL)
             {
                 markedLevel = level;
             }
