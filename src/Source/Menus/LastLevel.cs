@@ -25,11 +25,11 @@ namespace PhoenixForce.Source.Menus
             frame = new Sprite("WinScreen/frame", center);
 
             mark1 = new SpriteSuper("WinScreen/levelMark", center + new Vector2(0, -200), 1.2f);
-            moreLevelsComingSoon = new Text(Glossary.Get("moreLevelComingSoon"), mark1.position, Text.Fonts.font32, Text.RightYellow, TextOrientation.center, (float)(mark1.halfWidth * 2 - 40));
+            moreLevelsComingSoon = new Text(Glossary.Get("moreLevelComingSoon"), mark1.position, Text.Fonts.font32, Text.RightYellow, TextOrientation.center, mark1.halfWidth * 2 - 40);
             facebook = new Button("fbLike", center + new Vector2(-90, -60), Like);
             twitter = new Button("twitterLike", center + new Vector2(90, -60), Follow);
             mark2 = new SpriteSuper("WinScreen/levelMark", center + new Vector2(0, 50));
-            tryBeatingYourFriendsScore = new Text(Glossary.Get("moreLevelComingSoon2"), mark2.position, Text.Fonts.font24, Text.RightYellow, TextOrientation.center, (float)(mark2.halfWidth * 2 - 40));
+            tryBeatingYourFriendsScore = new Text(Glossary.Get("moreLevelComingSoon2"), mark2.position, Text.Fonts.font24, Text.RightYellow, TextOrientation.center, mark2.halfWidth * 2 - 40);
             close = new Button("menu", center + new Vector2(0, 150), BackPressed);
         }
         private void Like()

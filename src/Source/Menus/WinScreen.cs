@@ -216,7 +216,7 @@ namespace PhoenixForce.Source.Menus{
                         buildingTimer = 0;
                         CheckPrize();
                         if(SettingsScreen.settings[0]>0){
-                            winSFX.Volume = (float)(SettingsScreen.settings[0]/3f);
+                            winSFX.Volume = SettingsScreen.settings[0]/3f;
                             winSFX.Play();
                         }
                     }
