@@ -59,7 +59,7 @@ namespace ResourceManager
         }
         public void PlayDoorSound()
         {
-            doorSFX.Volume = PhoenixForce.Source.Menus.SettingsScreen.settings[0]/3;
+            doorSFX.Volume = PhoenixForce.Source.Menus.SettingsScreen.settings[0]/3f;
             doorSFX.Play();
         }
         public Texture2D GetDoorTexture()

@@ -8,7 +8,9 @@ using PhoenixForce.Source;
 using PhoenixForce.Source.Basics;
 using PhoenixForce.Source.GameScene;
 using PhoenixForce.Source.GameScene.BossClasses;
+using PhoenixForce.Source.GameScene.GasBomb;
 using PhoenixForce.Source.GameScene.GunFireMod;
+using PhoenixForce.Source.GameScene.SnakeSpit;
 using PhoenixForce.Source.GUI;
 using PhoenixForce.Source.Menus;
 using Xunit;
@@ -140,6 +142,9 @@ namespace PhoenixForce.Tests
             Battle battle = Fight(1);
             Boss boss = BossMaker.bosses[0];
             GameHost.Run(() => boss.Hit(500));
+            // the second gun, active from phase two, is part loaded
+            Gun second = GameHost.Field<List<Gun>>(boss, "guns")[1];
+            GameHost.Run(() => { while (GameHost.Field<int>(boss, "part") < 2) boss.Hit(10); second.Load(0.1f); });
             GameHost.Run(() => battle.player.Hit());
             GameHost.StepUntil(() => GameHost.Overlay is LoseScreen, 5);
             LoseScreen lose = (LoseScreen)GameHost.Overlay;
@@ -149,6 +154,7 @@ namespace PhoenixForce.Tests
             GameHost.StepUntil(() => GameHost.Overlay == null && GameHost.Idle, 5);
             Assert.Same(battle, GameHost.Scenes.currentScene);
             Assert.Equal(1f, boss.PercentHPLeft());
+            Assert.Equal(0.9f, GameHost.Field<float>(second, "loading"));
             Assert.False(battle.player.dead);
 
             GameHost.StepUntil(() => Battle.timerActive);
@@ -230,6 +236,76 @@ namespace PhoenixForce.Tests
                 // the phoenix's homing shots, fired in the frame the last boss burns
                 while (!BossMaker.bosses[1].burning) BossMaker.bosses[1].Hit(10);
                 battle.player.UpdateGun(1);
+            });
+        }
+
+        static List<Spit> Spits()
+        {
+            return (List<Spit>)typeof(SpitFactory).GetField("list", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        }
+
+        [Fact]
+        public void SnakeSpitPairsFlyAtOneSpeedSpitsAllMoveAndBounceAndGasBombsKeepToTheirAreas()
+        {
+            foreach (int level in new[] { 86, 97 })
+            {
+                Fight(level);
+                Boss snake = BossMaker.bosses.First(b => GameHost.Field<int>(b, "ID") == 13);
+                GameHost.Run(() =>
+                {
+                    // both spits of each pair fly at one speed, whichever side the target is on
+                    SpitFactory.DestroyAll();
+                    PowerShot spitHell = GameHost.Field<PowerShot>(snake, "powerShot");
+                    spitHell.GetType().GetMethod("Spit0").Invoke(spitHell, null);
+                    Assert.All(Spits(), spit => Assert.Equal(450, spit.speed.Length(), 2));
+                    SpitFactory.DestroyAll();
+                    GameHost.Field<List<Gun>>(snake, "guns")[0].Fire(snake.GetGunPosition());
+                    Assert.All(Spits(), spit => Assert.Equal(300, spit.speed.Length(), 2));
+                });
+            }
+            GameHost.Run(() =>
+            {
+                Vector2 center = new Vector2(Auxiliar.SCREEN_WIDTH / 2f, Auxiliar.SCREEN_HEIGHT / 2f);
+                // a spit leaving the screen, or two spits moving apart, do not hold the others still
+                SpitFactory.DestroyAll();
+                SpitFactory.CreateSpit(center, new Vector2(0, 100), 0, 0);
+                SpitFactory.CreateSpit(new Vector2(-100, -100), Vector2.Zero, 0, 0);
+                SpitFactory.Update(0.01f);
+                Assert.Equal(center.Y + 1, Spits()[0].position.Y, 3);
+                SpitFactory.DestroyAll();
+                SpitFactory.CreateSpit(center, new Vector2(0, 100), 0, 0);
+                SpitFactory.CreateSpit(new Vector2(200, 200), new Vector2(-100, 0), 0, 0);
+                SpitFactory.CreateSpit(new Vector2(204, 200), new Vector2(100, 0), 0, 0);
+                SpitFactory.Update(0.01f);
+                Assert.Equal(center.Y + 1, Spits()[0].position.Y, 3);
+
+                // two spits that meet trade their speeds, however deep they overlap
+                SpitFactory.DestroyAll();
+                SpitFactory.CreateSpit(new Vector2(200, 200), new Vector2(100, 0), 0, 0);
+                SpitFactory.CreateSpit(new Vector2(206, 200), new Vector2(-100, 0), 0, 0);
+                SpitFactory.Update(0.01f);
+                Assert.Equal(-100, Spits()[0].speed.X, 3);
+
+                // a harmless bomb takes a free area, whichever it is
+                GasBomb first = null;
+                for (int i = 0; i < 5; i++)
+                {
+                    GasBomb.areasStatus = new bool[] { true, true, true, true, true, true, true, true, false };
+                    first = new GasBomb().Setup(Vector2.Zero, 0);
+                    Assert.True(GasBomb.areasStatus[8]);
+                }
+                // with none free it aims at the phoenix as a lethal bomb, and burning it frees no area
+                GasBomb aimed = new GasBomb().Setup(Vector2.Zero, 0);
+                Assert.True(GameHost.Field<bool>(aimed, "lethal"));
+                aimed.Burn();
+                Assert.True(GasBomb.areasStatus[0]);
+                // a bomb burnt while vanishing leaves its area to the bomb that took it next
+                for (int i = 0; i < 100 && GameHost.Field<object>(first, "status").ToString() != "vanishing"; i++)
+                    first.Update(0.1f);
+                Assert.False(GasBomb.areasStatus[8]);
+                new GasBomb().Setup(Vector2.Zero, 0);
+                first.Burn();
+                Assert.True(GasBomb.areasStatus[8]);
             });
         }
 

@@ -115,6 +115,11 @@ namespace PhoenixForce.Tests
             GameHost.Click(phoenixes[0]);
             Assert.IsType<UpgradePhoenix>(GameHost.Overlay);
             Assert.Equal(1, Auxiliar.selectedPhoenix);
+
+            // a phoenix prize not won yet is not named
+            preBattle = OpenPreBattle(15, 15);
+            Assert.EndsWith("PreLevel/phoenix3", GameHost.Field<SpriteAnimated>(preBattle, "prize").texture.Name);
+            Assert.Null(GameHost.Field<Sprite>(preBattle, "prizeMark"));
         }
 
         static string Shown(Text text)

@@ -46,7 +46,12 @@ namespace PhoenixForce.Tests
             Assert.True(GameHost.LinkRecorded("steamcommunity.com/sharedfiles/filedetails/?id=295261361"));
             Assert.Same(start, GameHost.Scenes.currentScene);
 
+            // the doors close with a sound as loud as the sound setting
+            SettingsScreen.settings[0] = 2;
             GameHost.Click(GameHost.Field<Button>(start, "play"));
+            SoundEffectInstance doors = GameHost.Field<SoundEffectInstance>(ResourceManager.ResourceManager.GetInstance(), "doorSFX");
+            Assert.Equal(2 / 3f, doors.Volume, 3);
+            SettingsScreen.settings[0] = 3;
             GameHost.StepUntil(() => GameHost.Scenes.currentScene is WorldMap && GameHost.Idle);
             Assert.False(GameHost.Run(() => GameHost.Scenes.ShouldAskExit()));
         }

@@ -152,36 +152,40 @@ namespace PhoenixForce.Source.Basics
         private static void LoadFromDevice(IAsyncResult result)
         {
             device = StorageDevice.EndShowSelector(result);
-            IAsyncResult res = device.BeginOpenContainer(containerName, null, null);
-            result.AsyncWaitHandle.WaitOne();
-            StorageContainer container = device.EndOpenContainer(res);
-            result.AsyncWaitHandle.Close();
 
-            if (container.FileExists(filename))
+            if (device != null && device.IsConnected)
             {
-                Stream stream = container.OpenFile(filename, FileMode.Open);
+                IAsyncResult res = device.BeginOpenContainer(containerName, null, null);
+                result.AsyncWaitHandle.WaitOne();
+                StorageContainer container = device.EndOpenContainer(res);
+                result.AsyncWaitHandle.Close();
 
-                XmlSerializer serializer = new XmlSerializer(typeof(SaveGame));
+                if (container.FileExists(filename))
+                {
+                    Stream stream = container.OpenFile(filename, FileMode.Open);
 
-                SaveGame saveGame = (SaveGame)serializer.Deserialize(stream);
-                stream.Close();
+                    XmlSerializer serializer = new XmlSerializer(typeof(SaveGame));
+
+                    SaveGame saveGame = (SaveGame)serializer.Deserialize(stream);
+                    stream.Close();
+
+                    for (int i = 0; i < 5; i++)
+                    {
+                        PhoenixForce.Source.Menus.SettingsScreen.settings[i] = saveGame.settings[i];
+                    }
+
+                    for (int i = 0; i <= 4; i++)
+                    {
+                        PhoenixLevelManager.phoenixLevel[i] = saveGame.phoenixLevel[i];
+                    }
+
+
+                    Auxiliar.nextLevel = saveGame.nextLevel;
+                    PhoenixForce.Source.Menus.WorldMap.unlockNextLevelFlag = saveGame.nextLevelUnlock;
+                    Auxiliar.challengeLevel = saveGame.challengeLevel;
+                    Auxiliar.souls = saveGame.hardCash;
+                }
                 container.Dispose();
-
-                for (int i = 0; i < 5; i++)
-                {
-                    PhoenixForce.Source.Menus.SettingsScreen.settings[i] = saveGame.settings[i];
-                }
-
-                for (int i = 0; i <= 4; i++)
-                {
-                    PhoenixLevelManager.phoenixLevel[i] = saveGame.phoenixLevel[i];
-                }
-
-
-                Auxiliar.nextLevel = saveGame.nextLevel;
-                PhoenixForce.Source.Menus.WorldMap.unlockNextLevelFlag = saveGame.nextLevelUnlock;
-                Auxiliar.challengeLevel = saveGame.challengeLevel;
-                Auxiliar.souls = saveGame.hardCash;
             }
 
             Auxiliar.ResetGemsByProgress();

@@ -64,6 +64,10 @@ namespace PhoenixForce.Source.Menus
                         BackPressed();
                     }
                 }
+                else
+                {
+                    mousePressed = false;
+                }
             }
         }
 

@@ -155,10 +155,12 @@ namespace PhoenixForce.Source.Menus
                     prize = new SpriteAnimated("PreLevel/phoenix3", center + new Vector2(0f, -100f), 1, 1);
                     prize.GotoAndStop(0);
                     if (unlocked)
+                    {
                         prize.GotoAndStop(13);
 
-                    prizeMark = new Sprite("WinScreen/prizeMark", prize.position + new Vector2(0f, prize.halfHeight + 25));
-                    prizeText = new Text("Tupã", prizeMark.position, Text.Fonts.font24, Text.RightYellow, TextOrientation.center, prizeMark.halfWidth * 2 - 20);
+                        prizeMark = new Sprite("WinScreen/prizeMark", prize.position + new Vector2(0f, prize.halfHeight + 25));
+                        prizeText = new Text("Tupã", prizeMark.position, Text.Fonts.font24, Text.RightYellow, TextOrientation.center, prizeMark.halfWidth * 2 - 20);
+                    }
                     break;
                 case 13:
                     prize = new SpriteAnimated("PreLevel/phoenix4", center + new Vector2(0f, -100f), 1, 1);

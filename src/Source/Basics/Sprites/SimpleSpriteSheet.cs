@@ -67,13 +67,13 @@ namespace PhoenixForce.Source.Basics.Sprites
 
                 if (xAttribute != null)
                 {
-                    aux = new Vector2((int)element.Attribute("frameWidth") * originXScale / 2.0f, (int)element.Attribute("frameHeight") * originYScale / 2);
+                    aux = new Vector2((int)element.Attribute("frameWidth") * originXScale / 2.0f, (int)element.Attribute("frameHeight") * originYScale / 2.0f);
                     aux.X += (int)xAttribute;
                     aux.Y += (int)element.Attribute("frameY");
                 }
                 else
                 {
-                    aux = new Vector2(width * originXScale / 2.0f, (int)element.Attribute("height") * originYScale / 2);
+                    aux = new Vector2(width * originXScale / 2.0f, (int)element.Attribute("height") * originYScale / 2.0f);
                 }
                 frameCenter.Add(aux);
             }

@@ -127,7 +127,7 @@ namespace PhoenixForce.Source.Basics.Sprites
         public void StartFreezeEffect(float duration = 0.3f)
         {
             colorMod = ColorMods.freeze;
-            colorModDuration = 0.3f;
+            colorModDuration = duration;
         }
 
         public void StartBlinkEffect(float parameter)

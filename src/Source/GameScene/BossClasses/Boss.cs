@@ -346,7 +346,7 @@ namespace PhoenixForce.Source.GameScene.BossClasses
 
             powerShotAvailable = false;
 
-            for(int i=0; i<gunsActive; i++)
+            for(int i=0; i<guns.Count; i++)
                 guns[i].Reset();
 
             gunCoolDown = 0;

@@ -65,17 +65,18 @@ namespace PhoenixForce.Source.GameScene.GasBomb
                 auxList.Add(8);
                 List<int> availableAreas = auxList;
                 int selection = Auxiliar.rand.Next(availableAreas.Count);
-                while (areasStatus[selection] && availableAreas.Count > 0)
+                while (availableAreas.Count > 0 && areasStatus[availableAreas[selection]])
                 {
                     availableAreas.RemoveAt(selection);
                     selection = Auxiliar.rand.Next(availableAreas.Count);
                 }
                 if (availableAreas.Count == 0)
                 {
-                    type = 1;
+                    this.type = type = 1;
                 }
                 else
                 {
+                    selection = availableAreas[selection];
                     areasStatus[selection] = true;
                     myArea = selection;
                     target = new Vector2((selection % 3 + 1) * Auxiliar.SCREEN_WIDTH / 4.0f, (selection / 3 + 2) * Auxiliar.SCREEN_WIDTH / 4.0f);
@@ -215,7 +216,7 @@ namespace PhoenixForce.Source.GameScene.GasBomb
                 burned = true;
                 lethal = false;
                 StartBurningEffect(3.0f);
-                if (type == 0)
+                if (type == 0 && status != Status.vanishing)
                 {
                     areasStatus[myArea] = false;
                 }

@@ -17,6 +17,7 @@ class DoubleSpitShot : Gun
 		SpitFactory.CreateSpit(but, force * 300f, bulletID, 0);
 		but = position+ new Vector2(50,0);
 		dir = toPlayer - but;
+		dis = dir.Length();
 		force =dir/dis;
 		SpitFactory.CreateSpit(but, force *300f, bulletID, 1);
 		return 0;

@@ -45,7 +45,7 @@ namespace PhoenixForce.Source.GameScene.SnakeSpit
                 if (s.IsOutBounds())
                 {
                     RemoveSpit(i);
-                    return;
+                    continue;
                 }
                 for (int j = list.Count - 1; j > i; j--)
                 {
@@ -94,12 +94,11 @@ namespace PhoenixForce.Source.GameScene.SnakeSpit
                         // impact speed
                         Vector2 v = s.speed - s2.speed;
 
-                        Vector2 mtd2 = mtd;
                         mtd.Normalize();
 
-                        float vn = Vector2.Dot(v, mtd2);
+                        float vn = Vector2.Dot(v, mtd);
                         // if speed in one direction
-                        if (vn > 0.0f){ return; }
+                        if (vn > 0.0f){ continue; }
 
                         // calculete impulse
                         float impulseScale = (-2.0f * vn) / (im1 + im2);

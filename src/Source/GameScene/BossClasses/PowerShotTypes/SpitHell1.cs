@@ -37,6 +37,7 @@ namespace PhoenixForce.Source.GameScene.BossClasses.PowerShotTypes
 
             auxPosition = position + new Vector2(50, 0); //right
             normalizedDirection = targetPoint - auxPosition;
+            distance = normalizedDirection.Length();
             normalizedDirection /= distance;
             SpitFactory.CreateSpit(auxPosition, normalizedDirection * 450, ID, (int)SpitAnimatedType.Retard);
         }

@@ -304,7 +304,7 @@ namespace PhoenixForce.Source.GameScene.PlayerClasses.SpecialShots {
         }
 
         public override void Clear() {
-            for(int i = 0; i < nSpikes; i++) {
+            for(int i = 0; i < sprites.Count; i++) {
                 sprites[i].Clear();
             }
 
